@@ -13,12 +13,11 @@ public class CloudBehavior : MonoBehaviour
 
     private void Awake()
     {
-        RectTransform canvasTransform = CanvasTransform.GetComponent<RectTransform>();
         rectTransform = GetComponent<RectTransform>();
 
         // The extra 1.05 cloud widths keep the cloud fully off-screen before it wraps: canvas
         // 2732, cloud 400 gives maxX 1366 + 420 = 1786.
-        maxX = canvasTransform.rect.width / 2 + (rectTransform.rect.width * 1.05f);
+        maxX = CanvasTransform.rect.width / 2 + (rectTransform.rect.width * 1.05f);
         minX = -maxX;
 
         posX = rectTransform.anchoredPosition.x;
