@@ -115,8 +115,8 @@ public class HeartManager : MonoBehaviour
         Vector2 position = new Vector2(Random.Range(-CanvasW / 2, CanvasW / 2), Random.Range(-CanvasH / 2, CanvasH / 2));
         float rotate = Random.Range(-RotateAmount, RotateAmount);
 
-        GameObject heart = Instantiate(SwirlPrefab, transform);
-        HeartBehavior heartBehavior = heart.GetComponent<HeartBehavior>();
+        GameObject swirl = Instantiate(SwirlPrefab, transform);
+        HeartBehavior heartBehavior = swirl.GetComponent<HeartBehavior>();
         heartBehavior.Initialize(scale, rotate, position, floatSpeed, appearSpeed, this, false);
 
         swirlCounter++;
